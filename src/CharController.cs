@@ -21,6 +21,7 @@ public class CharController : MonoBehaviour
     private CharacterController chcr;
     private Vector2 deltaMove;
     private Vector2 deltaRot;
+    private Vector3 moveDirection = Vector3.zero;
 
     // Use this for initialization
     void Start()
@@ -52,10 +53,8 @@ public class CharController : MonoBehaviour
             timer = 0.0f;
         }
 
-        // Movement is rebuilt every frame, so no velocity carries over between frames, and there
-        // is no horizontal control while airborne.
-        Vector3 moveDirection = Vector3.zero;
-
+        // Velocity carries over between frames, so a jump rises and gravity builds up while
+        // airborne, and there is no horizontal control while airborne.
         if (chcr.isGrounded)
         {
             moveDirection = new Vector3(deltaMove.x, 0.0f, deltaMove.y);
