@@ -83,6 +83,7 @@ public class UIAnchorCollider : MonoBehaviour
 		else if (FindUICamera())
 		{
 			hasCamera = true;
+			mRect = uiCamera.pixelRect;
 		}
 		else return;
 
