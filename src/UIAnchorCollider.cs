@@ -87,38 +87,37 @@ public class UIAnchorCollider : MonoBehaviour
 		}
 		else return;
 
-		// vector becomes the anchor point, vector2 stays the screen centre and point2 is the
-		// bottom-left corner; all three are in screen pixels.
+		// The anchor starts at the screen centre; all three points are in screen pixels.
 		float x = (this.mRect.xMin + this.mRect.xMax) * 0.5f;
 		float y = (this.mRect.yMin + this.mRect.yMax) * 0.5f;
-		Vector3 vector = new Vector3(x, y, 0f);
-		Vector3 vector2 = new Vector3(x, y, 0f);
-		Vector3 point2 = new Vector3(this.mRect.xMin, mRect.yMin, 0f);
+		Vector3 anchor = new Vector3(x, y, 0f);
+		Vector3 center = new Vector3(x, y, 0f);
+		Vector3 bottomLeft = new Vector3(this.mRect.xMin, mRect.yMin, 0f);
 		if (side != Side.Center)
 		{
 			if (side == Side.Right || side == Side.TopRight || side == Side.BottomRight)
 			{
-				vector.x = mRect.xMax;
+				anchor.x = mRect.xMax;
 			}
 			else if (side == Side.Top || side == Side.Center || side == Side.Bottom)
 			{
-				vector.x = x;
+				anchor.x = x;
 			}
 			else
 			{
-				vector.x = mRect.xMin;
+				anchor.x = mRect.xMin;
 			}
 			if (side == Side.Top || side == Side.TopRight || side == Side.TopLeft)
 			{
-				vector.y = mRect.yMax;
+				anchor.y = mRect.yMax;
 			}
 			else if (side == Side.Left || side == Side.Center || side == Side.Right)
 			{
-				vector.y = y;
+				anchor.y = y;
 			}
 			else
 			{
-				vector.y = mRect.yMin;
+				anchor.y = mRect.yMin;
 			}
 		}
 
@@ -127,12 +126,12 @@ public class UIAnchorCollider : MonoBehaviour
 
 		// The offset is applied to all three points, so their differences and the collider size
 		// stay the same. Example: 0.1 on a 1000 px wide screen moves everything 100 px right.
-		vector.x += relativeOffset.x * width;
-		vector.y += relativeOffset.y * height;
-		vector2.x += relativeOffset.x * width;
-		vector2.y += relativeOffset.y * height;
-		point2.x += relativeOffset.x * width;
-		point2.y += relativeOffset.y * height;
+		anchor.x += relativeOffset.x * width;
+		anchor.y += relativeOffset.y * height;
+		center.x += relativeOffset.x * width;
+		center.y += relativeOffset.y * height;
+		bottomLeft.x += relativeOffset.x * width;
+		bottomLeft.y += relativeOffset.y * height;
 
 		if (hasCamera)
 		{
@@ -140,54 +139,54 @@ public class UIAnchorCollider : MonoBehaviour
 			{
 				// With an orthographic camera the points snap to whole pixels before the optional
 				// half-pixel shift left and up.
-				vector.x = Mathf.RoundToInt(vector.x);
-				vector.y = Mathf.RoundToInt(vector.y);
-				vector2.x = Mathf.RoundToInt(vector2.x);
-				vector2.y = Mathf.RoundToInt(vector2.y);
-				point2.x = Mathf.RoundToInt(point2.x);
-				point2.y = Mathf.RoundToInt(point2.y);
+				anchor.x = Mathf.RoundToInt(anchor.x);
+				anchor.y = Mathf.RoundToInt(anchor.y);
+				center.x = Mathf.RoundToInt(center.x);
+				center.y = Mathf.RoundToInt(center.y);
+				bottomLeft.x = Mathf.RoundToInt(bottomLeft.x);
+				bottomLeft.y = Mathf.RoundToInt(bottomLeft.y);
 
 				if (halfPixelOffset && mIsWindows)
 				{
-					vector.x -= 0.5f;
-					vector.y += 0.5f;
-					vector2.x -= 0.5f;
-					vector2.y += 0.5f;
-					point2.x -= 0.5f;
-					point2.y += 0.5f;
+					anchor.x -= 0.5f;
+					anchor.y += 0.5f;
+					center.x -= 0.5f;
+					center.y += 0.5f;
+					bottomLeft.x -= 0.5f;
+					bottomLeft.y += 0.5f;
 				}
 			}
 
-			vector = uiCamera.ScreenToWorldPoint(vector);
-			vector2 = uiCamera.ScreenToWorldPoint(vector2);
-			point2 = uiCamera.ScreenToWorldPoint(point2);
+			anchor = uiCamera.ScreenToWorldPoint(anchor);
+			center = uiCamera.ScreenToWorldPoint(center);
+			bottomLeft = uiCamera.ScreenToWorldPoint(bottomLeft);
 		}
 		else
 		{
-			vector.x = Mathf.RoundToInt(vector.x);
-			vector.y = Mathf.RoundToInt(vector.y);
-			vector2.x = Mathf.RoundToInt(vector2.x);
-			vector2.y = Mathf.RoundToInt(vector2.y);
-			point2.x = Mathf.RoundToInt(point2.x);
-			point2.y = Mathf.RoundToInt(point2.y);
+			anchor.x = Mathf.RoundToInt(anchor.x);
+			anchor.y = Mathf.RoundToInt(anchor.y);
+			center.x = Mathf.RoundToInt(center.x);
+			center.y = Mathf.RoundToInt(center.y);
+			bottomLeft.x = Mathf.RoundToInt(bottomLeft.x);
+			bottomLeft.y = Mathf.RoundToInt(bottomLeft.y);
 		}
 
 		// The object's own depth is kept, whatever depth the screen-to-world conversion produced.
-		vector.z = mTrans.position.z;
-		vector2.z = mTrans.position.z;
-		point2.z = mTrans.position.z;
+		anchor.z = mTrans.position.z;
+		center.z = mTrans.position.z;
+		bottomLeft.z = mTrans.position.z;
 		// The object sits midway between anchor and centre. Example: on a 1000x600 screen, Right
 		// puts it at x=750 with a 500x600 collider, covering the right half.
-		Vector3 vector4 = (vector + vector2) / 2f;
+		Vector3 midpoint = (anchor + center) / 2f;
 
 		// In the editor the position and size are reapplied even when nothing moved, because scale
 		// may have been edited.
-		if (mTrans.position != vector4 || Application.isEditor)
+		if (mTrans.position != midpoint || Application.isEditor)
 		{
-			this.mTrans.position = vector4;
+			this.mTrans.position = midpoint;
 
-			float num3 = vector2.x - point2.x;
-			float num4 = vector2.y - point2.y;
+			float halfWidth = center.x - bottomLeft.x;
+			float halfHeight = center.y - bottomLeft.y;
 
 			if (Application.isEditor)
 			{
@@ -198,15 +197,15 @@ public class UIAnchorCollider : MonoBehaviour
 			{
 				// Dividing by the accumulated hierarchy scale turns the world-space size into the
 				// collider's local size.
-				mCollider.size = new Vector3(num3 / scaleX, num4 * 2f / scaleY, 0f);
+				mCollider.size = new Vector3(halfWidth / scaleX, halfHeight * 2f / scaleY, 0f);
 			}
 			else if (side == Side.Top || side == Side.Bottom)
 			{
-				mCollider.size = new Vector3(num3 * 2f / scaleX, num4 / scaleY, 0f);
+				mCollider.size = new Vector3(halfWidth * 2f / scaleX, halfHeight / scaleY, 0f);
 			}
 			else
 			{
-				mCollider.size = new Vector3(num3 / scaleX, num4 / scaleY, 0f);
+				mCollider.size = new Vector3(halfWidth / scaleX, halfHeight / scaleY, 0f);
 			}
 		}
 	}
@@ -241,11 +240,11 @@ public class UIAnchorCollider : MonoBehaviour
 
 		if (mRoot != null)
 		{
-			Transform transform = mRoot.FindChild("Camera");
+			Transform child = mRoot.FindChild("Camera");
 
-			if (transform != null)
+			if (child != null)
 			{
-				uiCamera = transform.GetComponent<Camera>();
+				uiCamera = child.GetComponent<Camera>();
 				if (uiCamera != null) return true;
 			}
 		}
