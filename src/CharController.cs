@@ -18,7 +18,7 @@ public class CharController : MonoBehaviour
 
     private bool isShoot = false;
 
-    private CharacterController chcr;
+    private CharacterController controller;
     private Vector2 deltaMove;
     private Vector2 deltaRot;
     private Vector3 moveDirection = Vector3.zero;
@@ -26,7 +26,7 @@ public class CharController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        chcr = GetComponent<CharacterController>();
+        controller = GetComponent<CharacterController>();
     }
 
     // Update is called once per frame
@@ -55,7 +55,7 @@ public class CharController : MonoBehaviour
 
         // Velocity carries over between frames, so a jump rises and gravity builds up while
         // airborne, and there is no horizontal control while airborne.
-        if (chcr.isGrounded)
+        if (controller.isGrounded)
         {
             moveDirection = new Vector3(deltaMove.x, 0.0f, deltaMove.y);
             moveDirection *= speed;
@@ -67,13 +67,13 @@ public class CharController : MonoBehaviour
 
         moveDirection.y -= gravity * Time.deltaTime;
 
-        chcr.Move(moveDirection * Time.deltaTime);
+        controller.Move(moveDirection * Time.deltaTime);
 
         // Values of 0.5 or less on both axes are treated as no turn input.
         if (Mathf.Abs(deltaRot.x) > 0.5f || Mathf.Abs(deltaRot.y) > 0.5f)
         {
-            Vector3 v2 = new Vector3(deltaRot.x, 0.0f, deltaRot.y);
-            Quaternion rot = Quaternion.LookRotation(v2);
+            Vector3 lookDirection = new Vector3(deltaRot.x, 0.0f, deltaRot.y);
+            Quaternion rot = Quaternion.LookRotation(lookDirection);
             transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * 2.0f);
         }
 
