@@ -9,12 +9,12 @@ public class MeterUnity : MonoBehaviour {
 
     private float value;
     private float nextValue;
-    private float angle;
+    private float degreesPerValue;
 
     // Use this for initialization
     void Start () {
-        // Degrees per unit of value. For example, 0 to 180 degrees over valueMax 1 gives 180.
-        angle = (angleZMax - angleZMin) / valueMax;
+        // For example, 0 to 180 degrees over valueMax 1 gives 180.
+        degreesPerValue = (angleZMax - angleZMin) / valueMax;
     }
 	
 	// Update is called once per frame
@@ -32,16 +32,16 @@ public class MeterUnity : MonoBehaviour {
                 diff = speed;
             }
 
-            float tmp = value + diff * sign;
+            float newValue = value + diff * sign;
             // Clamps to 0..valueMax and drops an out-of-range target. diff shrinks so the needle
             // turns only by the real change.
-            if (tmp > valueMax)
+            if (newValue > valueMax)
             {
                 diff = valueMax - value;
                 value = valueMax;
                 nextValue = valueMax;
             }
-            else if (tmp < 0)
+            else if (newValue < 0)
             {
                 diff = value;
                 value = 0;
@@ -49,13 +49,13 @@ public class MeterUnity : MonoBehaviour {
             }
             else
             {
-                value = tmp;
+                value = newValue;
             }
 
             Quaternion rot = arrow.rotation;
             Vector3 euler = rot.eulerAngles;
             // Rotation is added as a delta, so the arrow's starting angle must stand for value 0.
-            arrow.rotation = Quaternion.Euler(new Vector3(euler.x, euler.y, euler.z + angle * diff * sign));
+            arrow.rotation = Quaternion.Euler(new Vector3(euler.x, euler.y, euler.z + degreesPerValue * diff * sign));
         }
 	}
 
