@@ -245,20 +245,20 @@ public class ManualGearboxUnity : MonoBehaviour, IPointerDownHandler
         // Requests are checked against the applied gear, so a second request within the delay
         // replaces the pending one.
         int gear = gearNumber;
-        bool flag = false;
+        bool accepted = false;
 
         // Transmission Restrictions
         if (gearNumber == -1 && index == 0)
         {
             gear = 0;
-            flag = true;
+            accepted = true;
         }
         else if (gearNumber == 0)
         {
             if (index == 1 || index == 2 || index == -1)
             {
                 gear = index;
-                flag = true;
+                accepted = true;
             }
         }
         else if (gearNumber == 1)
@@ -266,7 +266,7 @@ public class ManualGearboxUnity : MonoBehaviour, IPointerDownHandler
             if (index == 0 || index == 2)
             {
                 gear = index;
-                flag = true;
+                accepted = true;
             }
         }
         else if (gearNumber == 2)
@@ -274,7 +274,7 @@ public class ManualGearboxUnity : MonoBehaviour, IPointerDownHandler
             if (index == 0 || index == 1 || index == 3)
             {
                 gear = index;
-                flag = true;
+                accepted = true;
             }
         }
         else if (gearNumber == 3)
@@ -282,7 +282,7 @@ public class ManualGearboxUnity : MonoBehaviour, IPointerDownHandler
             if (index == 0 || index == 2 || index == 4)
             {
                 gear = index;
-                flag = true;
+                accepted = true;
             }
         }
         else if (gearNumber == 4)
@@ -290,7 +290,7 @@ public class ManualGearboxUnity : MonoBehaviour, IPointerDownHandler
             if (index == 0 || index == 3 || index == 5)
             {
                 gear = index;
-                flag = true;
+                accepted = true;
             }
         }
         else if (gearNumber == 5)
@@ -298,16 +298,16 @@ public class ManualGearboxUnity : MonoBehaviour, IPointerDownHandler
             if (index == 0 || index == 4)
             {
                 gear = index;
-                flag = true;
+                accepted = true;
             }
         }
 
-        if (flag)
+        if (accepted)
         {
             gearNext = gear;
         }
 
-        return flag;
+        return accepted;
     }
 
     public int GetGear()
